@@ -101,7 +101,7 @@ namespace Saturn
             OnStatusChanged += new StatusChanged(this.
                  SystemTrayNotificationHandler);
             notifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.ni_MouseClick);
-            notifyIcon.Icon = Saturn.Properties.Resources.SystemTrayApp;
+            notifyIcon.Icon = mainIcon = Saturn.Properties.Resources.SystemTrayApp;
             notifyIcon.Text = "System Tray Utility Application Demonstration Program";
             notifyIcon.Visible = true;
 
@@ -386,8 +386,58 @@ namespace Saturn
             _menuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuGarteNorApps,
             this.mnuLorsaRexSite,
+            this.mnuFindGalsGuys,
             this.mnuCalmeBex,
             this.mnuStationBreakNet});
+
+            // mnuSkins
+            mnuSkins.Name = "mnuSkins";
+            mnuSkins.Text = "Skins";
+            mnuSkins.Font = new Font(FontFamily.GenericSansSerif, 12.75f);
+
+            // mnuGlass
+            mnuGlass.Name = "mnuGlass";
+            mnuGlass.Size = new System.Drawing.Size(152, 22);
+            mnuGlass.Text = "Glass";
+            mnuGlass.Font = new Font(FontFamily.GenericSansSerif, 12.75f);
+            mnuGlass.Click += new System.EventHandler(this.DefaultMenuHandler);
+
+            // mnuChrome
+            mnuChrome.Name = "mnuChrome";
+            mnuChrome.Size = new System.Drawing.Size(152, 22);
+            mnuChrome.Text = "Chrome";
+            mnuChrome.Font = new Font(FontFamily.GenericSansSerif, 12.75f);
+            mnuChrome.Click += new System.EventHandler(this.DefaultMenuHandler);
+
+            // mnuCarbon
+            mnuCarbon.Name = "mnuCarbon";
+            mnuCarbon.Size = new System.Drawing.Size(152, 22);
+            mnuCarbon.Text = "Carbon";
+            mnuCarbon.Font = new Font(FontFamily.GenericSansSerif, 12.75f);
+            mnuCarbon.Click += new System.EventHandler(this.DefaultMenuHandler);
+
+            // mnuSystemPlus
+            mnuSystemPlus.Name = "mnuSystemPlus";
+            mnuSystemPlus.Size = new System.Drawing.Size(152, 22);
+            mnuSystemPlus.Text = "System Plus";
+            mnuSystemPlus.Font = new Font(FontFamily.GenericSansSerif, 12.75f);
+            mnuSystemPlus.Click += new System.EventHandler(this.DefaultMenuHandler);
+
+            // mnuBlackOut
+            mnuBlackOut.Name = "mnuBlackOut";
+            mnuBlackOut.Size = new System.Drawing.Size(152, 22);
+            mnuBlackOut.Text = "BlackOut";
+            mnuBlackOut.Font = new Font(FontFamily.GenericSansSerif, 12.75f);
+            mnuBlackOut.Click += new System.EventHandler(this.DefaultMenuHandler);
+
+            // add the above submenu items
+            this.BaseMenu.Items.Add(mnuSkins);
+            mnuSkins.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuGlass,
+            this.mnuChrome,
+            this.mnuCarbon,
+            this.mnuSystemPlus,
+            this.mnuBlackOut});
 
             // seperator
             _Sep = new ToolStripSeparator();
@@ -561,6 +611,7 @@ namespace Saturn
                     case "Animate Tray":
                         Animate(-1, 100);
                         break;
+                    case "Stop Animation":
                     case "Stop Tray Animation":
                         OnStatusChanged(this,
             new SystemTrayNotificationEventArgs(SystemTrayNotificationEventType.StopingAnimation));
