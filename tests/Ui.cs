@@ -96,7 +96,9 @@ static class Ui
     }
 
     /// <summary>
-    /// Presses the right button on one cell, moves over to another and lets go there.
+    /// Presses the right button on one cell, moves over to another and lets go there. A left
+    /// click on the grid's empty corner comes first: after a drop, Mono now and then loses the
+    /// next press.
     /// </summary>
     public static Task RightDrag(DataGridView grid, int fromColumn, int fromRow, int toColumn, int toRow)
     {
