@@ -237,6 +237,13 @@ public class VideoDataGridViewTests
                 Assert.Equal(2, source.Count);
                 DataRowView first = (DataRowView)source[0], added = (DataRowView)source[1];
                 Assert.Equal(new object[] { "open", 10, "close", DBNull.Value }, new[] { first[0], first[1], added[0], added[1] });
+
+                // Lines that end in CRLF, the last one too, as copied tables do.
+                Clipboard.SetText("x\r\ny\r\n");
+                grid.CurrentCell = grid[0, 0];
+                await Ui.Keys(grid, "ctrl+v");
+                Assert.Equal(2, source.Count);
+                Assert.Equal(new object[] { "x", "y" }, new[] { first[0], added[0] });
             });
         });
     }

@@ -534,13 +534,15 @@ namespace VideoScript
                 else
                 {
                     string text = Clipboard.GetText();
-                    // Plain text is split into lines on LF and into cells on tabs. A CR before
-                    // each LF stays at the end of the line's last cell.
+                    // Plain text is split into lines on LF, a CR before each LF going with it, and
+                    // into cells on tabs. The line break that ends the last line opens no line.
+                    if (text.EndsWith("\n"))
+                        text = text.Substring(0, text.Length - 1);
                     string[] delims = text.Split('\n');
 
                     foreach (string toSplit in delims)
                     {
-                        List<string> vals = new List<string>(toSplit.Split('\t'));
+                        List<string> vals = new List<string>(toSplit.TrimEnd('\r').Split('\t'));
                         if (vals.Count > 0)
                             rows.Add(vals);
                     }
