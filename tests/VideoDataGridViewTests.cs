@@ -210,6 +210,20 @@ public class VideoDataGridViewTests
                 Assert.Equal(new object[] { "a b", "locked", 5, "d" }, new[] { grid[0, 2].Value, grid[1, 2].Value, grid[2, 2].Value, grid[3, 2].Value });
                 Assert.Equal(new object[] { "one\r\ntwo", "\r\n\r\npara", null }, new[] { grid[0, 3].Value, grid[1, 3].Value, grid[2, 3].Value });
                 Assert.False(grid.IsCurrentCellInEditMode);
+
+                // Rows and cells whose closing tags are left out end where the next one starts.
+                data = new DataObject();
+                data.SetData("HTML Format", "<table><tr><td>e<td>f<tr><td>g</table>");
+                Clipboard.SetDataObject(data);
+                grid.CurrentCell = grid[0, 0];
+                await Ui.Keys(grid, "ctrl+v");
+                Assert.Equal(new object[] { "e", "f", "g", null }, new[] { grid[0, 0].Value, grid[1, 0].Value, grid[0, 1].Value, grid[1, 1].Value });
+
+                // With no current cell there is nowhere to paste.
+                grid.CurrentCell = null;
+                await Ui.Keys(grid, "ctrl+v");
+                Assert.Null(grid.CurrentCell);
+                Assert.Equal(5, grid.Rows.Count);
             });
         });
     }

@@ -480,7 +480,8 @@ namespace VideoScript
 
                 Clipboard.SetDataObject(d);
             }
-            if (e.Control && e.KeyCode == Keys.V)
+            // With no current cell there is nowhere to paste.
+            if (e.Control && e.KeyCode == Keys.V && CurrentCell != null)
             {
                 // HTML on the clipboard takes priority over plain text, so a table copied from a
                 // spreadsheet or browser keeps its cell boundaries.
@@ -499,13 +500,25 @@ namespace VideoScript
                     {
                         int nextRowStart = match.Index + match.Length;
                         int nextRowEnd = clipboard.IndexOf("</tr>", nextRowStart, StringComparison.InvariantCultureIgnoreCase);
+                        // A row whose </tr> is left out ends where the next row starts, else at
+                        // </table> or the end of the text.
+                        System.Text.RegularExpressions.Match nextRow = match.NextMatch();
+                        if (nextRowEnd == -1 || (nextRow.Success && nextRow.Index < nextRowEnd))
+                            nextRowEnd = nextRow.Success ? nextRow.Index : clipboard.IndexOf("</table>", nextRowStart, StringComparison.InvariantCultureIgnoreCase);
+                        if (nextRowEnd == -1)
+                            nextRowEnd = clipboard.Length;
                         System.Text.RegularExpressions.Match indivConMatch = indivConTag.Match(clipboard, nextRowStart, nextRowEnd - nextRowStart);
                         List<string> vals = new List<string>();
 
                         while (!String.IsNullOrEmpty(indivConMatch.Value))
                         {
                             int endCon = indivConMatch.Index + indivConMatch.Length;
-                            int endTd = clipboard.IndexOf("</td>", endCon, StringComparison.InvariantCultureIgnoreCase);
+                            int endTd = clipboard.IndexOf("</td>", endCon, nextRowEnd - endCon, StringComparison.InvariantCultureIgnoreCase);
+                            // A cell whose </td> is left out ends where the next cell or its row
+                            // starts.
+                            System.Text.RegularExpressions.Match nextCell = indivConMatch.NextMatch();
+                            if (endTd == -1 || (nextCell.Success && nextCell.Index < endTd))
+                                endTd = nextCell.Success ? nextCell.Index : nextRowEnd;
                             string val = clipboard.Substring(endCon, endTd - endCon);
 
                             // Line-break, list and block tags become CRLF so that multi-line cell
@@ -517,6 +530,7 @@ namespace VideoScript
                             val = System.Text.RegularExpressions.Regex.Replace(val, @"<( )*p([^>])*>", "\r\n\r\n", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
                             val = val.Replace("&nbsp;", " ");
+                            val = System.Net.WebUtility.HtmlDecode(val);
 
                             vals.Add(val);
 
