@@ -148,15 +148,18 @@ public class VideoDataGridViewTests
             grid[0, 0].Value = "x";
             grid[1, 0].Value = "y";
             grid[0, 1].Value = "z";
+            grid[1, 1].Value = "locked";
+            grid[1, 1].ReadOnly = true;
             Ui.RunShown(form, async delegate
             {
                 grid.ClearSelection();
-                grid[0, 0].Selected = grid[1, 0].Selected = true;
+                grid[0, 0].Selected = grid[1, 0].Selected = grid[1, 1].Selected = true;
                 await Ui.Keys(grid, "Delete");
 
                 Assert.Null(grid[0, 0].Value);
                 Assert.Null(grid[1, 0].Value);
                 Assert.Equal("z", grid[0, 1].Value);
+                Assert.Equal("locked", grid[1, 1].Value);
             });
         });
     }

@@ -466,8 +466,9 @@ namespace VideoScript
                     foreach (DataGridViewCell cell in SelectedCells)
                     {
                         // Delete resets each selected cell to the value the column gives a new
-                        // row, not necessarily to null.
-                        cell.Value = cell.DefaultNewRowValue;
+                        // row, not necessarily to null. Read-only cells keep their values.
+                        if (!cell.ReadOnly)
+                            cell.Value = cell.DefaultNewRowValue;
                     }
                 }
             }
