@@ -183,6 +183,14 @@ public class VideoDataGridViewTests
 
                 Assert.Equal("x\ty", Clipboard.GetText());
                 Assert.Contains("<TD>y</TD>", (string)Clipboard.GetData("HTML Format"), StringComparison.OrdinalIgnoreCase);
+
+                // With no cell selected, or copying switched off, the clipboard keeps its text.
+                grid.ClearSelection();
+                await Ui.Keys(grid, "ctrl+c");
+                grid.ClipboardCopyMode = DataGridViewClipboardCopyMode.Disable;
+                grid[0, 1].Selected = true;
+                await Ui.Keys(grid, "ctrl+c");
+                Assert.Equal("x\ty", Clipboard.GetText());
             });
         });
     }

@@ -473,13 +473,15 @@ namespace VideoScript
                 }
             }
 
-            if (e.Control && e.KeyCode == Keys.C)
+            if (e.Control && e.KeyCode == Keys.C && ClipboardCopyMode != DataGridViewClipboardCopyMode.Disable)
             {
                 // GetClipboardContent builds the formats the grid offers for the current
-                // selection, following ClipboardCopyMode.
+                // selection, following ClipboardCopyMode. With no cell selected it gives none,
+                // and the clipboard keeps what it had.
                 DataObject d = this.GetClipboardContent();
 
-                Clipboard.SetDataObject(d);
+                if (d != null)
+                    Clipboard.SetDataObject(d);
             }
             // With no current cell there is nowhere to paste.
             if (e.Control && e.KeyCode == Keys.V && CurrentCell != null)
