@@ -82,7 +82,15 @@ namespace VideoScript
 
                 // The dragged object is the top-left cell of the selection, or the clicked cell.
                 // OnDragDrop reads values from the stored indices and does not use this object.
-                DoDragDrop(this[m_AutoFillColumnStartIndex, m_AutoFillRowStartIndex], DragDropEffects.Copy);
+                // A drag that is cancelled or dropped where nothing takes it gives None and meets
+                // no OnDragDrop, so its state is reset here for the next drag.
+                if (DoDragDrop(this[m_AutoFillColumnStartIndex, m_AutoFillRowStartIndex], DragDropEffects.Copy) == DragDropEffects.None)
+                {
+                    m_AutoFillMultipleCells = false;
+                    m_AutoFillRowStartIndex = m_AutoFillColumnStartIndex = m_AutoFillRowEndIndex = m_AutoFillColumnEndIndex = -1;
+                    m_AutoFillRowStartIndex2 = m_AutoFillColumnStartIndex2 = -1;
+                    this.Invalidate();
+                }
             }
             else
             {
@@ -405,6 +413,8 @@ namespace VideoScript
 
                     e.Graphics.DrawRectangle(p, rect);
                     e.Graphics.DrawRectangle(p2, start);
+                    p.Dispose();
+                    p2.Dispose();
                 }
             }
             else
@@ -448,6 +458,8 @@ namespace VideoScript
 
                     e.Graphics.DrawRectangle(p, rect);
                     e.Graphics.DrawRectangle(p2, new Rectangle(start.X, start.Y, startEnd.X - start.X + startEnd.Width, startEnd.Y - start.Y + startEnd.Height));
+                    p.Dispose();
+                    p2.Dispose();
                 }
             }
 
