@@ -464,6 +464,8 @@ namespace Saturn
             // therefore all expect Display to have been called first.
             OnStatusChanged(this, new SystemTrayNotificationEventArgs(SystemTrayNotificationEventType.Disposing));
             iconTimer.Tick -= this.TimerProc;
+            // Disposing the timer also stops it, should an animation still run.
+            iconTimer.Dispose();
             // BaseMenu is the same strip that Display assigned to notifyIcon.ContextMenuStrip, so
             // this disposes the tray menu.
             if (BaseMenu != null)
