@@ -77,14 +77,7 @@ namespace Saturn
             {
                 try
                 {
-                    Icon _Icon;
-                    Stream st;
-                    Assembly a = Assembly.GetExecutingAssembly();
-
-                    st = a.GetManifestResourceStream("Saturn.Resources.icon" + i + ".ico");
-                    _Icon = new Icon(st);
-
-                    iconArray[i - 1] = _Icon;
+                    iconArray[i - 1] = new Icon(Assembly.GetExecutingAssembly().GetManifestResourceStream("Saturn.Resources.icon" + i + ".ico"));
                 }
                 catch (Exception err)
                 {
@@ -166,7 +159,7 @@ namespace Saturn
             mnuLorsaRexSite = new System.Windows.Forms.ToolStripMenuItem();
             mnuLorsaRexVideos = new System.Windows.Forms.ToolStripMenuItem();
             BaseMenu = new System.Windows.Forms.ContextMenuStrip();
-            ToolStripMenuItem _menuItem = new ToolStripMenuItem();
+            ToolStripMenuItem _menuItem;
             ToolStripSeparator _Sep;
             // Item images are scaled to 26 by 26 pixels whatever the size of the source bitmap or
             // icon.
@@ -907,20 +900,18 @@ namespace Saturn
 
             this.notifyIcon.ContextMenuStrip.BackgroundImage = Saturn.Properties.Resources.carbon;
             _vtExtender.ButtonGradientBegin = System.Drawing.Color.Black;
-            // The nested casts only turn each literal into an int. This is opaque gray: alpha 255,
-            // then 111, 111, 111.
-            _vtExtender.ButtonGradientEnd = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(111)))), ((int)(((byte)(111)))), ((int)(((byte)(111)))));
+            _vtExtender.ButtonGradientEnd = System.Drawing.Color.FromArgb(255, 111, 111, 111);
             _vtExtender.DropArrowColor = System.Drawing.Color.White;
-            _vtExtender.SeperatorInnerColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(207)))), ((int)(((byte)(207)))), ((int)(((byte)(207)))));
-            _vtExtender.SeperatorOuterColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(47)))), ((int)(((byte)(47)))), ((int)(((byte)(47)))));
+            _vtExtender.SeperatorInnerColor = System.Drawing.Color.FromArgb(255, 207, 207, 207);
+            _vtExtender.SeperatorOuterColor = System.Drawing.Color.FromArgb(255, 47, 47, 47);
             _vtExtender.MenuStripBorderColor = System.Drawing.Color.Black;
             _vtExtender.ToolStripBorderColor = System.Drawing.Color.Black;
             _vtExtender.StatusStripBorderColor = System.Drawing.Color.Black;
             _vtExtender.MenuStyle = MenuType.Custom;
-            _vtExtender.MenuBackGroundColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(74)))), ((int)(((byte)(74)))), ((int)(((byte)(74)))));
+            _vtExtender.MenuBackGroundColor = System.Drawing.Color.FromArgb(255, 74, 74, 74);
             _vtExtender.MenuForeColor = System.Drawing.Color.White;
             _vtExtender.MenuFocusedForeColor = System.Drawing.Color.LightSkyBlue;
-            _vtExtender.MenuImageMarginGradientBegin = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(42)))), ((int)(((byte)(42)))), ((int)(((byte)(42)))));
+            _vtExtender.MenuImageMarginGradientBegin = System.Drawing.Color.FromArgb(255, 42, 42, 42);
             _vtExtender.MenuItemForeColor = System.Drawing.Color.White;
             _vtExtender.MenuItemFocusedForeColor = System.Drawing.Color.LightSkyBlue;
             _vtExtender.ToolTipUseIcon = true;
@@ -1019,11 +1010,11 @@ namespace Saturn
             _vtExtender.ToolTipGradientEnd = Color.FromArgb(200, Color.Black);
             _vtExtender.DropArrowColor = Color.Silver;
             _vtExtender.MenuStyle = MenuType.Custom;
-            _vtExtender.MenuBackGroundColor = Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(74)))), ((int)(((byte)(74)))), ((int)(((byte)(74)))));
+            _vtExtender.MenuBackGroundColor = Color.FromArgb(255, 74, 74, 74);
             _vtExtender.MenuForeColor = Color.White;
             _vtExtender.MenuFocusedForeColor = Color.LightSkyBlue;
-            _vtExtender.MenuImageMarginGradientBegin = Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(42)))), ((int)(((byte)(42)))), ((int)(((byte)(42)))));
-            _vtExtender.MenuImageMarginGradientEnd = Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(74)))), ((int)(((byte)(74)))), ((int)(((byte)(74)))));
+            _vtExtender.MenuImageMarginGradientBegin = Color.FromArgb(255, 42, 42, 42);
+            _vtExtender.MenuImageMarginGradientEnd = Color.FromArgb(255, 74, 74, 74);
             _vtExtender.MenuItemForeColor = Color.White;
             _vtExtender.MenuItemFocusedForeColor = Color.LightSkyBlue;
             refreshStrip();
@@ -1045,11 +1036,11 @@ namespace Saturn
             _vtExtender.ToolStripGradientBlend = _blend;
             _vtExtender.StatusStripGradientBlend = _blend;
             _vtExtender.MenuStripGradientBlend = _blend;
-            _vtExtender.MenuBackGroundColor = Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(245)))), ((int)(((byte)(245)))), ((int)(((byte)(245)))));
+            _vtExtender.MenuBackGroundColor = Color.FromArgb(255, 245, 245, 245);
             _vtExtender.MenuForeColor = Color.DarkGray;
             _vtExtender.MenuFocusedForeColor = Color.Black;
-            _vtExtender.MenuImageMarginGradientBegin = Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(245)))), ((int)(((byte)(245)))), ((int)(((byte)(245)))));
-            _vtExtender.MenuImageMarginGradientEnd = Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(245)))), ((int)(((byte)(245)))), ((int)(((byte)(245)))));
+            _vtExtender.MenuImageMarginGradientBegin = Color.FromArgb(255, 245, 245, 245);
+            _vtExtender.MenuImageMarginGradientEnd = Color.FromArgb(255, 245, 245, 245);
             _vtExtender.MenuItemForeColor = Color.DarkGray;
             _vtExtender.MenuItemFocusedForeColor = Color.Black;
             _vtExtender.MenuStyle = MenuType.Vista;

@@ -36,8 +36,6 @@ namespace VideoScript
 
             if (hit.Type == DataGridViewHitTestType.Cell && e.Button == System.Windows.Forms.MouseButtons.Right)
             {
-                System.Drawing.Size dragSize = SystemInformation.DragSize;
-
                 if (this.SelectedCells.Count > 1)
                 {
 
@@ -500,7 +498,7 @@ namespace VideoScript
             {
                 // HTML on the clipboard takes priority over plain text, so a table copied from a
                 // spreadsheet or browser keeps its cell boundaries.
-                string clipboard = ((Clipboard.GetData("HTML Format") as string));
+                string clipboard = Clipboard.GetData("HTML Format") as string;
                 List<List<string>> rows = new List<List<string>>();
 
                 if (clipboard != null)
@@ -608,7 +606,7 @@ namespace VideoScript
                                 src.CancelEdit();
                                 for (int i = 0; i < diff; i++)
                                 {
-                                    object obj = ((BindingSource)DataSource).AddNew();
+                                    src.AddNew();
                                 }
                             }
                         }
