@@ -503,36 +503,36 @@ namespace VideoScript
 
                 if (clipboard != null)
                 {
-                    System.Text.RegularExpressions.Regex tableTag = new System.Text.RegularExpressions.Regex(@"<( )*tr([^>])*>", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-                    System.Text.RegularExpressions.Regex indivConTag = new System.Text.RegularExpressions.Regex(@"<( )*td([^>])*>", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    System.Text.RegularExpressions.Regex rowTag = new System.Text.RegularExpressions.Regex(@"<( )*tr([^>])*>", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    System.Text.RegularExpressions.Regex cellTag = new System.Text.RegularExpressions.Regex(@"<( )*td([^>])*>", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
-                    System.Text.RegularExpressions.Match match = tableTag.Match(clipboard);
+                    System.Text.RegularExpressions.Match match = rowTag.Match(clipboard);
                     // Every <tr> opens a row. Its cells are searched only up to the next </tr>, so
                     // cells of the following row are not mixed in.
                     while (!String.IsNullOrEmpty(match.Value))
                     {
-                        int nextRowStart = match.Index + match.Length;
-                        int nextRowEnd = clipboard.IndexOf("</tr>", nextRowStart, StringComparison.InvariantCultureIgnoreCase);
+                        int rowStart = match.Index + match.Length;
+                        int rowEnd = clipboard.IndexOf("</tr>", rowStart, StringComparison.InvariantCultureIgnoreCase);
                         // A row whose </tr> is left out ends where the next row starts, else at
                         // </table> or the end of the text.
                         System.Text.RegularExpressions.Match nextRow = match.NextMatch();
-                        if (nextRowEnd == -1 || (nextRow.Success && nextRow.Index < nextRowEnd))
-                            nextRowEnd = nextRow.Success ? nextRow.Index : clipboard.IndexOf("</table>", nextRowStart, StringComparison.InvariantCultureIgnoreCase);
-                        if (nextRowEnd == -1)
-                            nextRowEnd = clipboard.Length;
-                        System.Text.RegularExpressions.Match indivConMatch = indivConTag.Match(clipboard, nextRowStart, nextRowEnd - nextRowStart);
+                        if (rowEnd == -1 || (nextRow.Success && nextRow.Index < rowEnd))
+                            rowEnd = nextRow.Success ? nextRow.Index : clipboard.IndexOf("</table>", rowStart, StringComparison.InvariantCultureIgnoreCase);
+                        if (rowEnd == -1)
+                            rowEnd = clipboard.Length;
+                        System.Text.RegularExpressions.Match cellMatch = cellTag.Match(clipboard, rowStart, rowEnd - rowStart);
                         List<string> vals = new List<string>();
 
-                        while (!String.IsNullOrEmpty(indivConMatch.Value))
+                        while (!String.IsNullOrEmpty(cellMatch.Value))
                         {
-                            int endCon = indivConMatch.Index + indivConMatch.Length;
-                            int endTd = clipboard.IndexOf("</td>", endCon, nextRowEnd - endCon, StringComparison.InvariantCultureIgnoreCase);
+                            int cellStart = cellMatch.Index + cellMatch.Length;
+                            int cellEnd = clipboard.IndexOf("</td>", cellStart, rowEnd - cellStart, StringComparison.InvariantCultureIgnoreCase);
                             // A cell whose </td> is left out ends where the next cell or its row
                             // starts.
-                            System.Text.RegularExpressions.Match nextCell = indivConMatch.NextMatch();
-                            if (endTd == -1 || (nextCell.Success && nextCell.Index < endTd))
-                                endTd = nextCell.Success ? nextCell.Index : nextRowEnd;
-                            string val = clipboard.Substring(endCon, endTd - endCon);
+                            System.Text.RegularExpressions.Match nextCell = cellMatch.NextMatch();
+                            if (cellEnd == -1 || (nextCell.Success && nextCell.Index < cellEnd))
+                                cellEnd = nextCell.Success ? nextCell.Index : rowEnd;
+                            string val = clipboard.Substring(cellStart, cellEnd - cellStart);
 
                             // Line-break, list and block tags become CRLF so that multi-line cell
                             // content keeps its line structure. Other tags inside a cell stay as
@@ -547,7 +547,7 @@ namespace VideoScript
 
                             vals.Add(val);
 
-                            indivConMatch = indivConMatch.NextMatch();
+                            cellMatch = cellMatch.NextMatch();
                         }
 
                         // Rows without any <td> cells, such as header rows made of <th>, are left
@@ -565,11 +565,11 @@ namespace VideoScript
                     // into cells on tabs. The line break that ends the last line opens no line.
                     if (text.EndsWith("\n"))
                         text = text.Substring(0, text.Length - 1);
-                    string[] delims = text.Split('\n');
+                    string[] lines = text.Split('\n');
 
-                    foreach (string toSplit in delims)
+                    foreach (string line in lines)
                     {
-                        List<string> vals = new List<string>(toSplit.TrimEnd('\r').Split('\t'));
+                        List<string> vals = new List<string>(line.TrimEnd('\r').Split('\t'));
                         if (vals.Count > 0)
                             rows.Add(vals);
                     }
