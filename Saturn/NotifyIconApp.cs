@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Diagnostics;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using vtExtender;
